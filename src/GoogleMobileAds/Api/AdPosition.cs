@@ -1,0 +1,15 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Screen anchor passed to CreateBannerView.
+    /// </summary>
+    public enum AdPosition
+    {
+        Top,
+        Bottom,
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight
+    }
+}

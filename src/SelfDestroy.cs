@@ -1,0 +1,9 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+public class SelfDestroy : MonoBehaviour {
+
+	public void Suicide() {
+		Destroy(gameObject);
+	}
+}

@@ -1,8 +1,10 @@
-using Entity_ActiveSkill;
+using static Entity_ActiveSkill;
 
 public class ActiveSkill {
 	public bool isSelf;
 	public StatusEffect statusEffectTemplate;
+	public double drain;
+	public object gift;
 
 	public ActiveSkill(Param p) {
 		ID = p.id;
@@ -10,6 +12,7 @@ public class ActiveSkill {
 		Description = p.description;
 		ActiveTurn = p.activateTurn;
 		Damage = p.damage;
+		HitCount = 1;
 		isSelf = p.isSelf;
 		Range = RangeFromString(p.range);
 
@@ -21,6 +24,7 @@ public class ActiveSkill {
 	public string Description { get; set; }
 	public int ActiveTurn { get; set; }
 	public double Damage { get; set; }
+	public int HitCount { get; set; }
 	public BattleManager.Range Range { get; set; }
 
 	public BattleManager.Range RangeFromString(string s) {

@@ -606,13 +606,16 @@ public class AdventureManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Cancelling the confirmation leaves the adventure running.
+	/// Cancelling the confirmation leaves the adventure running. Retiring ends the pending
+	/// encounter wait and walk, so no new battle starts on the way home.
 	/// </summary>
 	public void Retire()
 	{
 		Confirmation c = GameManager.instance.Confirmation("帰還しますか？");
 		c.OK.onClick.AddListener(delegate
 		{
+			base.StopAllCoroutines();
+			this.currentState = AdventureManager.AdventureStates.WAIT;
 			this.restoreBtn.gameObject.SetActive(false);
 			this.Stop();
 			this.battleManager.StopBattle();

@@ -168,6 +168,7 @@ public class BattleManager : MonoBehaviour {
 				c.enableSkill = false;
 				skill = c.activeSkill;
 				ShowSkillParticle (c);
+				SkillPopup (c, skill.Name);
 			} 
 			var targets = DecideTargets (c, skill);
 			StartCoroutine (DoAct (c, targets, skill));
@@ -304,6 +305,11 @@ public class BattleManager : MonoBehaviour {
 	                p.IsAlive = false;
 	            }
 	        }
+	    }
+
+	    // The skill's status effect goes on the targets, or on the actor when it is for itself.
+	    if (skill != null && skill.statusEffectTemplate != null) {
+	        skill.statusEffectTemplate.Execute (actor, skill.isSelf ? new List<Character> { actor } : targets);
 	    }
 
 	    //Drain
@@ -526,15 +532,15 @@ public class BattleManager : MonoBehaviour {
 	void Win() {
 		IEnumerable<Player> alivePlayer = GameManager.instance.playerManager.Party().Where(p => p.IsAlive);
 		int exp = enemies.Sum (e => e.EXP);
-		// The modified total is only logged. Each player gets the unmodified exp split evenly, and
-		// the remainder of the integer division is lost.
+		// Each living player gets an even share of the modified total; the remainder of the integer
+		// division is lost.
 		int exp2 = (int)(exp * GameManager.instance.playerManager.PartyExpModifier);
 		log.Push("経験値を計" + exp2 + "(+" + (exp2-exp).ToString() + ")獲得");
 		bool isLevelUp = false;
 		foreach(Player p in alivePlayer) {
 			// Count() re-evaluates the query each time it runs; no one's IsAlive changes inside
 			// the loop.
-			var levelUp = p.AddExp (exp/alivePlayer.Count());
+			var levelUp = p.AddExp (exp2/alivePlayer.Count());
 			if (levelUp) {
 				isLevelUp = true;
 				log.Push(p.NameWithColor + "はレベルアップ");

@@ -1,4 +1,4 @@
-using Entity_PassiveSkill;
+using static Entity_PassiveSkill;
 
 public class PassiveSkill {
 	public bool twoHand;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Entity_Place;
+using static Entity_Place;
 
 public class Place {
 	private const int MAXEXP = 10000;

@@ -28,6 +28,10 @@ public class Player : Character
     public Equip righthand, lefthand, head, body, foot, neck;
 
     public bool isBlacksmith;
+    /// <summary>
+    /// While set, a hit on this player waits, so a guard input can act before the damage lands.
+    /// </summary>
+    public bool justGuard;
     public int Level {get; set;}
     public int Exp {get; set;}
 

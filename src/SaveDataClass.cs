@@ -170,6 +170,14 @@ public class SaveGamedata
             var ingredient = item as Ingredient;
             ing.id = ingredient.ID;
             ing.nm = ingredient.Num;
+
+            var fav = 0;
+            if(ingredient.favorite == true)
+            {
+                fav = 1;
+            }
+            ing.fav = fav;
+
             ings.Add(ing);
         }
 

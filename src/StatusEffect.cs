@@ -1,4 +1,5 @@
-using Entity_ActiveSkill;
+using static Entity_ActiveSkill;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class StatusEffect {
@@ -7,17 +8,29 @@ public class StatusEffect {
 	public int EffectTurn { get; set; } //有効期間・ターン
 	public double EffectValue { get; set; }
 	public GameObject icon;
+	public object entity;
 
 	public StatusEffect(StatusEffect se) {
 		category = se.category;
 		EffectTurn = se.EffectTurn;
 		EffectValue = se.EffectValue;
+		entity = se.entity;
 	}
 
 	public StatusEffect(Param p) {
 		category = CategoryFromString(p.effect);
 		EffectTurn = p.effectTurn;
 		EffectValue = p.effectValue;
+		if (p.effect == "guard") entity = new GuardUp();
+	}
+
+	/// <summary>
+	/// Puts a copy of this effect on each target.
+	/// </summary>
+	public void Execute(Character actor, List<Character> targets) {
+		foreach (Character target in targets) {
+			BattleManager.instance.statusEffectManager.Add(target, new StatusEffect(this));
+		}
 	}
 
 	private Category CategoryFromString(string s) {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Entity_Place;
+using static Entity_Place;
 
 using UnityEngine;
 using DG.Tweening;

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class Enemy : Character
+{
+    public Enemy(Entity_Enemy.Param p)
+    {
+        ID = p.id;
+        Name = p.name;
+        Image = p.image;
+        EXP = p.exp;
+        HP = p.hp;
+        ATK = p.atk;
+        DEF = p.def;
+        Evade = p.evade;
+        Guard = p.guard;
+        Hit = p.hit;
+        Penetrate = p.penetrate;
+        CritPercent = p.critPercent;
+        CritDmg = p.critDmg;
+        ScaleX = p.scaleX;
+        ScaleY = p.scaleY;
+        HPbarScaleX = p.hpbarScaleX;
+        activeSkill = GameManager.instance.skillDatabase.GenerateActiveById(p.activeSkillId);
+    }
+
+    public int EXP { get; set; }
+    public double Evade { get; set; }
+    public double Guard { get; set; }
+    public double Hit { get; set; }
+    public double Penetrate { get; set; }
+    public double CritPercent { get; set; }
+    public double CritDmg { get; set; }
+    public int ScaleX { get; set; }
+    public int ScaleY { get; set; }
+    public int HPbarScaleX { get; set; }
+
+    public override int TotalHP { get { return HP; } }
+    public override int TotalATK { get { return ATK; } }
+    public override int TotalDEF { get { return DEF; } }
+    public override double TotalEvade { get { return Evade; } }
+    public override double TotalGuard { get { return Guard; } }
+    public override double TotalHit { get { return Hit; } }
+    public override double TotalPenetrate { get { return Penetrate; } }
+    public override double TotalCritPercent { get { return CritPercent; } }
+    public override double TotalCritDmg { get { return CritDmg; } }
+
+    public override bool IsPlayer
+    {
+        get { return false; }
+    }
+
+    public override Sprite GetSprite
+    {
+        get { return Resources.Load<Sprite>("Enemy/" + Image); }
+    }
+}

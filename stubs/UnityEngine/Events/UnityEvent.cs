@@ -1,0 +1,73 @@
+// Stand-in for Unity's events (UnityEngine.Events): UnityAction and UnityEvent, the listener
+// lists behind buttons and toggles.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public abstract class UnityEventBase
+    {
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            listeners.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        /// <summary>
+        /// Calls the listeners there were when the call began, in the order they were added.
+        /// </summary>
+        public void Invoke()
+        {
+            foreach (UnityAction listener in listeners.ToArray())
+            {
+                listener();
+            }
+        }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            listeners.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            listeners.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> listener in listeners.ToArray())
+            {
+                listener(arg0);
+            }
+        }
+    }
+}

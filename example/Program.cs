@@ -29,7 +29,14 @@ public static class Program
             string line;
             if (lines.TryTake(out line))
             {
-                if (!Commands.Apply(line)) return;
+                try
+                {
+                    if (!Commands.Apply(line)) return;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("(" + line + ": " + e.Message + ")");
+                }
                 next = clock.Elapsed.TotalSeconds;
             }
             else if (lines.IsCompleted)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,7 +17,7 @@ public static class Scenes
     public static InventorySelector Inventory;
     public static Confirmation Dialog;
     public static Confirmation Dialog3;
-    static bool[] skillShown = new bool[3];
+    static HashSet<GameObject> shown = new HashSet<GameObject>();
 
     public static float FrameTime
     {
@@ -44,25 +45,32 @@ public static class Scenes
         MakeCtrl.instance = null;
         MapCtrl.instance = null;
         ConditionCtrl.instance = null;
-        skillShown = new bool[3];
+        shown.Clear();
         SceneManager.Register("title", BuildTitle);
         SceneManager.Register("ore", BuildOre);
         BuildTitle();
     }
 
     /// <summary>
-    /// One frame; a skill button that has just appeared is announced, as the screen would show it.
+    /// One frame. A skill button or a battle drop that has just appeared is announced, as the
+    /// screen would show it (their texts are set before they appear, so they print nothing).
     /// </summary>
     public static void Frame()
     {
         Engine.Step(FrameTime);
-        if (BattleManager.instance == null) return;
-        for (int i = 0; i < skillShown.Length; i++)
-        {
-            bool shown = BattleManager.instance.skillBtn[i].gameObject.activeInHierarchy;
-            if (shown && !skillShown[i]) Console.WriteLine("skill" + (i + 1) + ": ready");
-            skillShown[i] = shown;
-        }
+        if (!Ready) return;
+        List<Button> skills = BattleManager.instance.skillBtn;
+        for (int i = 0; i < skills.Count; i++) Announce(skills[i].gameObject, "ready");
+        GameObject drop = GameManager.instance.adventureManager.battleAcquire;
+        Announce(drop, Regex.Replace(drop.GetComponentInChildren<Text>().text, "<[^>]*>", ""));
+    }
+
+    static void Announce(GameObject panel, string text)
+    {
+        bool now = panel.activeInHierarchy;
+        if (now && !shown.Contains(panel)) Console.WriteLine(panel.name + ": " + text);
+        if (now) shown.Add(panel);
+        else shown.Remove(panel);
     }
 
     /// <summary>

@@ -56,7 +56,7 @@ public class ItemDatabase : MonoBehaviour {
         if (p == null) {
             return null;
         }
-        List<EquipEffect> effects = effectEntity.param.Where(e => eq.efs.Contains(e.id)).Select(e => new EquipEffect(e)).ToList();
+        List<EquipEffect> effects = eq.efs.Select(i => effectEntity.param.FirstOrDefault(e => e.id == i)).Where(e => e != null).Select(e => new EquipEffect(e)).ToList();
         return new Equip(p, eq.nm, eq.pid, eq.bdy, eq.ur, eq.rty, eq.enh, effects, eq.fav == 1);
     }
 }

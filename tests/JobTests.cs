@@ -274,8 +274,10 @@ public class JobTests
     [Fact]
     public void RewardedVideoGivesTenDiamondsOncePerSixHours()
     {
-        GameManager gm = Play.NewGame();
-        string shown = Play.Shown(() => { Commands.Apply("video"); Scenes.Run(1); Commands.Apply("video"); });
+        GameManager gm = null;
+        string shown = Play.Shown(() => gm = Play.NewGame());
+        Assert.Contains("(ad stand-in) banner at Top", shown);
+        shown = Play.Shown(() => { Commands.Apply("video"); Scenes.Run(1); Commands.Apply("video"); });
         Assert.Contains("notice: 10ダイヤを入手", shown);
         Assert.Contains("(next video in 5:59:", shown);
         Assert.Equal(20, gm.inventoryManager.diamond);
@@ -328,7 +330,7 @@ public class JobTests
     }
 
     [Fact]
-    public void HomeScreenScrollsWalksCountsAndShowsTheFrameRate()
+    public void HomeScreenScrollsWalksCountsLogsAndShowsTheFrameRate()
     {
         GameManager gm = Play.NewGame();
         GameObject walker = gm.adventureManager.walkers[0];
@@ -339,6 +341,10 @@ public class JobTests
         Assert.InRange(counted, 11, 109);
         Assert.NotEqual(x, walker.transform.localPosition.x);
         Assert.Matches(@"^\d+\.\d ms \(\d+ fps\)$", GUI.lastLabel);
+        BattleLogManager log = gm.GetComponent<BattleLogManager>();
+        string shown = Play.Shown(() => { for (int i = 1; i <= 7; i++) log.Push("line" + i); Scenes.Run(1.5f); });
+        Assert.Contains("log: line7", shown);
+        Assert.Equal(5, log.logParent.transform.childCount);
 
         Play.Press("adventure 1");
         Assert.True(Play.RunUntil(() => gm.adventureManager.currentState == AdventureManager.AdventureStates.SEARCH, 10));

@@ -43,11 +43,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public T[] GetComponents<T>()
-        {
-            return owner.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return owner.GetComponentInChildren<T>();

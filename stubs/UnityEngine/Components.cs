@@ -57,16 +57,8 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
-        }
-
-        public void Stop()
-        {
-            isPlaying = false;
         }
 
         /// <summary>

@@ -86,6 +86,25 @@ namespace UnityEngine
             else
             {
                 Engine.EndInactiveCoroutines();
+                HideTexts();
+            }
+        }
+
+        /// <summary>
+        /// Tells the texts of this object and its children that they have left the screen.
+        /// </summary>
+        private void HideTexts()
+        {
+            foreach (Component component in components)
+            {
+                if (component is UI.Text text)
+                {
+                    text.Hide();
+                }
+            }
+            foreach (Transform child in ownTransform.children)
+            {
+                child.gameObject.HideTexts();
             }
         }
 
@@ -122,19 +141,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component component in components)
-            {
-                if (!component.destroyed && component is T match)
-                {
-                    found.Add(match);
-                }
-            }
-            return found.ToArray();
         }
 
         /// <summary>

@@ -21,11 +21,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
         public void RemoveAllListeners()
         {
             listeners.Clear();
@@ -50,11 +45,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
         }
 
         public void RemoveAllListeners()

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI): Graphic, Text and Image. The screen is the console:
-// a Text that is in the scene prints "object name: text" when its text changes.
+// a Text that is in the scene prints "object name: text" when its text changes to a value that it
+// has not shown since its object last became visible.
 using System;
 using System.Text.RegularExpressions;
 
@@ -14,22 +15,32 @@ namespace UnityEngine.UI
     {
         private static readonly Regex RichTextTag = new Regex("</?(color|b|i|size)(=[^>]*)?>");
         private string current = string.Empty;
+        private string shown;
 
+        /// <summary>
+        /// Prints when it changes to a value that it has not shown since its object last became
+        /// visible.
+        /// </summary>
         public string text
         {
             get { return current; }
             set
             {
-                if (value == current)
-                {
-                    return;
-                }
                 current = value;
-                if (gameObject.activeInHierarchy)
+                if (value != shown && gameObject.activeInHierarchy)
                 {
+                    shown = value;
                     Console.Out.WriteLine(gameObject.name + ": " + RichTextTag.Replace(value ?? string.Empty, string.Empty));
                 }
             }
+        }
+
+        /// <summary>
+        /// Its object was hidden: what it showed is gone from the screen.
+        /// </summary>
+        internal void Hide()
+        {
+            shown = null;
         }
     }
 

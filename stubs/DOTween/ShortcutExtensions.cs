@@ -15,7 +15,7 @@ namespace DG.Tweening
         {
             Vector3 start = default(Vector3);
             return DOTween.Play(target, duration, () => start = target.localScale,
-                p => target.localScale = Lerp(start, endValue, p, false));
+                p => target.localScale = Lerp(start, endValue, p));
         }
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
@@ -33,7 +33,7 @@ namespace DG.Tweening
         {
             Vector3 start = default(Vector3);
             return DOTween.Play(target, duration, () => start = target.localPosition,
-                p => target.localPosition = Lerp(start, endValue, p, snapping));
+                p => target.localPosition = Lerp(start, endValue, p));
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
@@ -42,7 +42,7 @@ namespace DG.Tweening
             return DOTween.Play(target, duration, () => start = target.localPosition.x, p =>
             {
                 Vector3 position = target.localPosition;
-                position.x = Snap(start + (endValue - start) * p, snapping);
+                position.x = start + (endValue - start) * p;
                 target.localPosition = position;
             });
         }
@@ -53,7 +53,7 @@ namespace DG.Tweening
             return DOTween.Play(target, duration, () => start = target.localPosition.y, p =>
             {
                 Vector3 position = target.localPosition;
-                position.y = Snap(start + (endValue - start) * p, snapping);
+                position.y = start + (endValue - start) * p;
                 target.localPosition = position;
             });
         }
@@ -66,11 +66,10 @@ namespace DG.Tweening
             Vector3 start = default(Vector3);
             return DOTween.Play(target, duration, () => start = target.localPosition, p =>
             {
-                Vector3 position = Lerp(start, endValue, p, false);
+                Vector3 position = Lerp(start, endValue, p);
                 float hop = p * numJumps;
                 hop -= (float)Math.Floor(hop);
-                position.y = Snap(position.y + jumpPower * 4f * hop * (1f - hop), snapping);
-                position.x = Snap(position.x, snapping);
+                position.y += jumpPower * 4f * hop * (1f - hop);
                 target.localPosition = position;
             });
         }
@@ -79,17 +78,17 @@ namespace DG.Tweening
         {
             Vector3 start = default(Vector3);
             return DOTween.Play(target, duration, () => start = target.localScale,
-                p => target.localScale = Shake(start, strength, p, fadeOut, false));
+                p => target.localScale = Shake(start, strength, p, fadeOut));
         }
 
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
         {
             Vector3 start = default(Vector3);
             return DOTween.Play(target, duration, () => start = target.localPosition,
-                p => target.localPosition = Shake(start, strength, p, fadeOut, snapping));
+                p => target.localPosition = Shake(start, strength, p, fadeOut));
         }
 
-        private static Vector3 Shake(Vector3 start, float strength, float p, bool fadeOut, bool snapping)
+        private static Vector3 Shake(Vector3 start, float strength, float p, bool fadeOut)
         {
             if (p >= 1f)
             {
@@ -97,22 +96,14 @@ namespace DG.Tweening
             }
             float amount = fadeOut ? strength * (1f - p) : strength;
             return new Vector3(
-                Snap(start.x + amount * (float)(shakeRandom.NextDouble() * 2 - 1), snapping),
-                Snap(start.y + amount * (float)(shakeRandom.NextDouble() * 2 - 1), snapping),
+                start.x + amount * (float)(shakeRandom.NextDouble() * 2 - 1),
+                start.y + amount * (float)(shakeRandom.NextDouble() * 2 - 1),
                 start.z);
         }
 
-        private static Vector3 Lerp(Vector3 a, Vector3 b, float p, bool snapping)
+        private static Vector3 Lerp(Vector3 a, Vector3 b, float p)
         {
-            return new Vector3(
-                Snap(a.x + (b.x - a.x) * p, snapping),
-                Snap(a.y + (b.y - a.y) * p, snapping),
-                Snap(a.z + (b.z - a.z) * p, snapping));
-        }
-
-        private static float Snap(float value, bool snapping)
-        {
-            return snapping ? (float)Math.Round(value) : value;
+            return new Vector3(a.x + (b.x - a.x) * p, a.y + (b.y - a.y) * p, a.z + (b.z - a.z) * p);
         }
     }
 

@@ -47,13 +47,6 @@ namespace UnityEngine
         {
             return owner.GetComponentInChildren<T>();
         }
-
-        /// <summary>
-        /// Called on a copy made by Instantiate after its references were pointed into the copy.
-        /// </summary>
-        internal virtual void Copied()
-        {
-        }
     }
 
     public class Behaviour : Component

@@ -21,18 +21,6 @@ namespace UnityEngine
                 return ownMaterial;
             }
         }
-
-        internal override void Copied()
-        {
-            if (!(ownMaterial is null))
-            {
-                Material copy = new Material();
-                copy.name = ownMaterial.name;
-                copy.mainTexture = ownMaterial.mainTexture;
-                copy.mainTextureOffset = ownMaterial.mainTextureOffset;
-                ownMaterial = copy;
-            }
-        }
     }
 
     public class Animator : Behaviour

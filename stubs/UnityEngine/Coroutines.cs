@@ -43,12 +43,9 @@ namespace UnityEngine
 
         public bool isDone { get; private set; }
 
-        public float progress { get; private set; }
-
         internal void Finish()
         {
             isDone = true;
-            progress = 1f;
         }
     }
 }

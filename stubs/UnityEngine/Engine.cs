@@ -324,18 +324,12 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject root = CopyTree(original, null, map);
             AddRoot(root);
-            List<Component> copies = new List<Component>();
             foreach (Object copy in map.Values)
             {
                 if (copy is Component component && !(component is Transform))
                 {
-                    copies.Add(component);
                     Remap(component, map);
                 }
-            }
-            foreach (Component component in copies)
-            {
-                component.Copied();
             }
             AwakeTree(root);
             return root;

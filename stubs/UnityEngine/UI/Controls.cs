@@ -58,14 +58,6 @@ namespace UnityEngine.UI
                 }
             }
         }
-
-        internal override void Copied()
-        {
-            if (!(toggleGroup is null) && !toggleGroup.toggles.Contains(this))
-            {
-                toggleGroup.toggles.Add(this);
-            }
-        }
     }
 
     public class ToggleGroup : MonoBehaviour
@@ -82,11 +74,6 @@ namespace UnityEngine.UI
                     toggle.isOn = false;
                 }
             }
-        }
-
-        internal override void Copied()
-        {
-            toggles.RemoveAll(t => !ReferenceEquals(t.group, this));
         }
     }
 }

@@ -53,11 +53,8 @@ public static class Commands
             case "make":
                 Make(int.Parse(w[1]));
                 break;
-            case "cancel":
-                ConditionCtrl.instance.TapCancel();
-                break;
-            case "speedup":
-                ConditionCtrl.instance.TapSpeedUp();
+            case "making":
+                ConditionCtrl.instance.TapMaking();
                 break;
             case "items":
                 Items(w);

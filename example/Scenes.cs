@@ -195,6 +195,8 @@ public static class Scenes
         Add<Text>("skill", battle.skillPopupPrefab);
         battle.criticalParticlePrefab = Engine.NewPrefab("critical effect");
         battle.skillParticlePrefab = Engine.NewPrefab("skill effect");
+        battle.shieldPrefab = Engine.NewPrefab("shield");
+        battle.shieldEnemyPrefab = Engine.NewPrefab("enemy shield");
         log.logPrefab = TextPrefab("log");
         log.logParent = Make("battle log", canvas);
 

@@ -85,6 +85,22 @@ public abstract class Character
         }
     }
 
+    // バフによる影響
+    public double BuffValue(StatusEffect.Category category)
+    {
+        double sum = 0;
+        // Every effect in the matching category adds, so stacked buffs of the same kind are
+        // summed. The sum is 0 if none match.
+        foreach (var status in statusEffects)
+        {
+            if (status.category == category)
+            {
+                sum = sum + status.EffectValue;
+            }
+        }
+        return sum;
+    }
+
     public void DecreaseHp(int damage)
     {
         CurrentHP = Math.Max(0, hp - damage);

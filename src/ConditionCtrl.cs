@@ -31,31 +31,25 @@ public class ConditionCtrl : MonoBehaviour {
 			+ " 予約" + timeManager.createItemList.Count + "件 即完成:ダイヤ" + timeManager.SpentDiamondSpeedMake(timeManager.RemainMakeMin());
 	}
 
-	public void TapCancel() {
-		TimeManager timeManager = GameManager.instance.timeManager;
-		if (timeManager.createItemList.Count == 0) {
-			return;
-		}
-		Confirmation c = GameManager.instance.Confirmation(timeManager.createItemList.First().makeProduct.Name + "の製作を中止しますか？");
-		c.OK.onClick.AddListener(() => {
-			timeManager.CancelCreatingItem();
-			GameManager.instance.Save();
-			RenewMakingButton();
-		});
-	}
-
 	/// <summary>
-	/// Finishes the queue's head at once for SpentDiamondSpeedMake diamonds; refused when short.
+	/// Asks what to do with the queue's head: OK stops it (its materials are not given back),
+	/// Speedy finishes it at once for SpentDiamondSpeedMake diamonds (refused when short), NO closes.
 	/// </summary>
-	public void TapSpeedUp() {
+	public void TapMaking() {
 		TimeManager timeManager = GameManager.instance.timeManager;
 		InventoryManager inventory = GameManager.instance.inventoryManager;
 		if (timeManager.createItemList.Count == 0) {
 			return;
 		}
 		int dia = timeManager.SpentDiamondSpeedMake(timeManager.RemainMakeMin());
-		Confirmation c = GameManager.instance.Confirmation("ダイヤ" + dia + "個で" + timeManager.createItemList.First().makeProduct.Name + "を完成させますか？");
+		Confirmation c = GameManager.instance.ConfirmationThree(timeManager.createItemList.First().makeProduct.Name
+			+ "の製作を中止しますか？\nダイヤ" + dia + "個で即完成もできます");
 		c.OK.onClick.AddListener(() => {
+			timeManager.CancelCreatingItem();
+			GameManager.instance.Save();
+			RenewMakingButton();
+		});
+		c.Speedy.onClick.AddListener(() => {
 			if (inventory.diamond < dia) {
 				GameManager.instance.NortificationCommon("ダイヤが足りません");
 				return;

@@ -35,14 +35,14 @@ public class Enemy : Character
     public int HPbarScaleX { get; set; }
 
     public override int TotalHP { get { return HP; } }
-    public override int TotalATK { get { return ATK; } }
-    public override int TotalDEF { get { return DEF; } }
-    public override double TotalEvade { get { return Evade; } }
-    public override double TotalGuard { get { return Guard; } }
-    public override double TotalHit { get { return Hit; } }
-    public override double TotalPenetrate { get { return Penetrate; } }
-    public override double TotalCritPercent { get { return CritPercent; } }
-    public override double TotalCritDmg { get { return CritDmg; } }
+    public override int TotalATK { get { return (int)(ATK * (1 + BuffValue(StatusEffect.Category.ATK_BUFF))); } }
+    public override int TotalDEF { get { return (int)(DEF * (1 + BuffValue(StatusEffect.Category.DEF_BUFF))); } }
+    public override double TotalEvade { get { return System.Math.Min(0.7, Evade + BuffValue(StatusEffect.Category.EVADE_BUFF)); } }
+    public override double TotalGuard { get { return Guard + BuffValue(StatusEffect.Category.GUARD_BUFF); } }
+    public override double TotalHit { get { return Hit + BuffValue(StatusEffect.Category.HIT_BUFF); } }
+    public override double TotalPenetrate { get { return Penetrate + BuffValue(StatusEffect.Category.PENETRATE_BUFF); } }
+    public override double TotalCritPercent { get { return CritPercent + BuffValue(StatusEffect.Category.CRITPERCENT_BUFF); } }
+    public override double TotalCritDmg { get { return CritDmg + BuffValue(StatusEffect.Category.CRITDMG_BUFF); } }
 
     public override bool IsPlayer
     {

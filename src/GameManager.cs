@@ -308,9 +308,9 @@ public class GameManager : MonoBehaviour
     // ones.
     AddFirst();
 
-    timeManager.SetCollect(placeManager.FindById(1));
     timeManager.createItemList = new LinkedList<Blueprint>();
     placeManager.places = placeDatabase.GenerateAll(null);
+    timeManager.SetCollect(placeManager.FindById(1));
     blueprintManager.blueprints = blueprintDatabase.GenerateAll(null);
     smithRank = 1;
     smithExp = 0;

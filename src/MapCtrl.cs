@@ -95,6 +95,11 @@ public class MapCtrl : BaseCtrl {
 			GameManager.instance.NortificationCommon("この場所では採集できません");
 			return;
 		}
+		CanGoPlaces();
+		if (!openPlaces.Contains(selectedPlace)) {
+			GameManager.instance.NortificationCommon("この場所はまだ開放されていません");
+			return;
+		}
 		GameManager.instance.timeManager.SetCollect(selectedPlace);
 		GameManager.instance.NortificationCommon(selectedPlace.Name + "で採集を始めました");
 		GameManager.instance.Save();

@@ -86,12 +86,15 @@ public class JobTests
         Assert.Contains("notice: 製作予約がいっぱいです", Play.Press("make 1"));
         Assert.Equal(9, gm.timeManager.createItemList.Count);
 
-        Play.Press("cancel", "ok");
+        Play.Press("making", "ok");
         Assert.Equal(8, gm.timeManager.createItemList.Count);
         int diamonds = gm.inventoryManager.diamond;
-        Play.Press("speedup", "ok");
+        Play.Press("making", "speedy");
         Assert.Equal(7, gm.timeManager.createItemList.Count);
         Assert.Equal(diamonds - 1, gm.inventoryManager.diamond);
+        gm.inventoryManager.diamond = 0;
+        Assert.Contains("notice: ダイヤが足りません", Play.Press("making", "speedy"));
+        Assert.Equal(7, gm.timeManager.createItemList.Count);
         Assert.Equal(2, gm.inventoryManager.GetEquip().Count);
     }
 
@@ -124,8 +127,8 @@ public class JobTests
         GameManager gm = Play.NewGame();
         string shown = Play.Shown(() =>
         {
-            gm.adventureManager.StartAdventure(gm.placeManager.FindById(8), 3);
-            Assert.True(Play.RunUntil(() => !gm.adventureManager.started, 600));
+            Commands.Apply("adventure 1 3");
+            Assert.True(Play.RunUntil(() => !gm.adventureManager.started, 200));
         });
         Assert.Contains("result: Lose", shown);
         Assert.Contains("(ad stand-in) interstitial shown", shown);
@@ -237,6 +240,7 @@ public class JobTests
         Assert.Equal(1, gm.smithRank);
         Assert.Equal(50, gm.inventoryManager.diamond);
         Assert.Equal(2, gm.rebirthManager.remainSkillPoint);
+        Assert.Same(gm.placeManager.FindById(1), gm.timeManager.collectPlace);
 
         Play.Press("point ExpUp", "point LessMakeTime");
         Assert.Equal(1, gm.rebirthManager.expUpLvl);
@@ -321,6 +325,8 @@ public class JobTests
         Assert.Contains("Lv2 <color=green>風の丘</color> 開放", MapCtrl.instance.placeInfo.text);
         Assert.Contains("notice: この場所はまだ開放されていません", Play.Press("adventure 2"));
         Assert.False(gm.adventureManager.started);
+        Assert.Contains("notice: この場所はまだ開放されていません", Play.Press("collect 2"));
+        Assert.Equal(1, gm.timeManager.collectPlace.ID);
 
         Assert.Contains("places: 1:はじまりの森 Lv2\n2:風の丘 Lv1", Play.Shown(() => gm.placeManager.FindById(1).AddExp(5)));
         Play.Press("collect 2");

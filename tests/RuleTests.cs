@@ -1,6 +1,7 @@
 // The rules the jobs rest on, through the classes of the scene that the start builds.
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class RuleTests
@@ -105,20 +106,31 @@ public class RuleTests
     }
 
     [Fact]
-    public void ShieldAndGuardUpTakePartOfAHitOnlyWhenTheyHold()
+    public void ShieldAndGuardUpTakePartOfAHitOnlyWhenTheyHoldAndAnEnemysBuffsCount()
     {
         GameManager gm = Play.NewGame();
         Enemy slime = gm.characterDatabase.GenerateEnemyById(1);
+        slime.go = gm.adventureManager.enemiesGO[0];
         slime.Guard = 0;
         Assert.Equal(1f, BattleCalculation.CalcShield(slime));
         slime.Guard = 1;
         Assert.True(BattleCalculation.CalcShield(slime) < 1f);
+        slime.Guard = 0;
 
         Assert.Equal(1f, BattleCalculation.CalcDamageReduceByCp(slime));
         StatusEffect guard = gm.skillDatabase.GenerateActiveById(103).statusEffectTemplate;
         guard.Execute(slime, new List<Character> { slime });
         Assert.True(BattleCalculation.CalcDamageReduceByCp(slime) < 1f);
-        Assert.Equal(StatusEffect.Category.GUARD_BUFF, slime.statusEffects[0].category);
+        Assert.Equal(guard.EffectValue, slime.TotalGuard);
+        GameObject shield = slime.statusEffects[0].icon;
+        Assert.Equal("enemy shield", shield.name);
+        Assert.Same(slime.go.transform, shield.transform.parent);
+
+        int atk = slime.TotalATK;
+        gm.skillDatabase.GenerateActiveById(105).statusEffectTemplate.Execute(slime, new List<Character> { slime });
+        Assert.Equal((int)(atk * 1.5), slime.TotalATK);
+        gm.GetComponent<StatusEffectManager>().Remove(slime);
+        Assert.True(shield == null);
     }
 
     [Fact]

@@ -50,10 +50,6 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
-
         public static Color red
         {
             get { return new Color(1f, 0f, 0f, 1f); }
@@ -140,13 +136,5 @@ namespace UnityEngine
         /// The step that the caller passed to the current frame.
         /// </summary>
         public static float deltaTime { get; internal set; }
-
-        /// <summary>
-        /// Engine seconds since the start.
-        /// </summary>
-        public static float time
-        {
-            get { return (float)Engine.time; }
-        }
     }
 }

@@ -47,11 +47,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> listener in listeners.ToArray())

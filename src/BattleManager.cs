@@ -252,13 +252,14 @@ public class BattleManager : MonoBehaviour {
 
 	            bool critical = UnityEngine.Random.value < actor.critProb;
 	            if (critical) {
-	                CriticalParticle (target);
+	                Particle (target, criticalParticlePrefab);
 	                // Example: 10 damage becomes 15 on a critical.
 	                damage *= 1.5;
 	            }
 
 	            float shieldRate = BattleCalculation.CalcShield (target);
 	            if (shieldRate != 1) {
+	                Particle (target, target.IsPlayer ? shieldPrefab : shieldEnemyPrefab);
 	                // Casting to int truncates. Example: 15 × 0.7 = 10.5 becomes 10.
 	                damage = (int)(damage * shieldRate);
 	            }
@@ -350,19 +351,19 @@ public class BattleManager : MonoBehaviour {
 	}
 
 
-	void CriticalParticle (Character target) {
-		GameObject critParticle = null;
+	void Particle (Character target, GameObject prefab) {
+		GameObject particle = null;
 		// The particle appears after 0.3 s to match the hit, then is destroyed 2 s later.
 		Sequence s = DOTween.Sequence ();
 		s.AppendInterval (0.3f);
 		s.AppendCallback (delegate {
-			critParticle = Instantiate (criticalParticlePrefab);
-			critParticle.transform.SetParent (target.go.transform, false);
+			particle = Instantiate (prefab);
+			particle.transform.SetParent (target.go.transform, false);
 
 		});
 		s.AppendInterval (2f);
 		s.AppendCallback (delegate {
-			Destroy (critParticle);
+			Destroy (particle);
 		});
 	}
 

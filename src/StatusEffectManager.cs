@@ -6,16 +6,8 @@ using UnityEngine;
 /// </summary>
 public class StatusEffectManager : MonoBehaviour {
 
-	/// <summary>
-	/// A guard effect also puts the fighter's shield under the fighter's object, as the effect's icon.
-	/// </summary>
 	public void Add(Character c, StatusEffect se) {
 		c.statusEffects.Add(se);
-		if (se.category == StatusEffect.Category.GUARD_BUFF) {
-			BattleManager battleManager = BattleManager.instance;
-			se.icon = Instantiate(c.IsPlayer ? battleManager.shieldPrefab : battleManager.shieldEnemyPrefab);
-			se.icon.transform.SetParent(c.go.transform, false);
-		}
 	}
 
 	/// <summary>

@@ -106,11 +106,10 @@ public class RuleTests
     }
 
     [Fact]
-    public void ShieldAndGuardUpTakePartOfAHitOnlyWhenTheyHoldAndAnEnemysBuffsCount()
+    public void ShieldAndGuardUpTakePartOfAHitOnlyWhenTheyHoldTheShieldShowsAndAnEnemysBuffsCount()
     {
         GameManager gm = Play.NewGame();
         Enemy slime = gm.characterDatabase.GenerateEnemyById(1);
-        slime.go = gm.adventureManager.enemiesGO[0];
         slime.Guard = 0;
         Assert.Equal(1f, BattleCalculation.CalcShield(slime));
         slime.Guard = 1;
@@ -122,15 +121,20 @@ public class RuleTests
         guard.Execute(slime, new List<Character> { slime });
         Assert.True(BattleCalculation.CalcDamageReduceByCp(slime) < 1f);
         Assert.Equal(guard.EffectValue, slime.TotalGuard);
-        GameObject shield = slime.statusEffects[0].icon;
-        Assert.Equal("enemy shield", shield.name);
-        Assert.Same(slime.go.transform, shield.transform.parent);
 
         int atk = slime.TotalATK;
         gm.skillDatabase.GenerateActiveById(105).statusEffectTemplate.Execute(slime, new List<Character> { slime });
         Assert.Equal((int)(atk * 1.5), slime.TotalATK);
-        gm.GetComponent<StatusEffectManager>().Remove(slime);
-        Assert.True(shield == null);
+
+        // A shielded hit shows the shield under the target for a while.
+        Player fighter = Play.Fighter;
+        Play.Press("adventure 1");
+        Assert.True(Play.RunUntil(() => fighter.go != null, 10));
+        fighter.statusEffects.Add(new StatusEffect(guard) { EffectValue = 1 });
+        System.Func<bool> shown = () => Enumerable.Range(0, fighter.go.transform.childCount).Any(i => fighter.go.transform.GetChild(i).name == "shield");
+        Assert.True(Play.RunUntil(shown, 60));
+        Scenes.Run(3);
+        Assert.False(shown());
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 // The rules the jobs rest on, through the classes of the scene that the start builds.
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 public class RuleTests

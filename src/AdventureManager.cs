@@ -41,6 +41,7 @@ public class AdventureManager : MonoBehaviour
 	public GameObject walkLengthPanel;
 	public GameObject placeNamePanel;
 	public GameObject bossAppearTxtPanel;
+	private Sequence bossAppearSeq;
 	public RuntimeAnimatorController playerAnimatorCtrl;
 	private List<Ingredient> acquirebleIngredients;
 	private int counter;
@@ -98,7 +99,7 @@ public class AdventureManager : MonoBehaviour
 								SoundManager.instance.PlayWarningSE();
 								// Boss warning takes 2s fade in, 2s hold and 0.5s fade out, so the
 								// battle starts about 4.5s after the encounter.
-								Sequence s = DOTween.Sequence();
+								Sequence s = this.bossAppearSeq = DOTween.Sequence();
 								s.Append(this.bossAppearTxtPanel.GetComponent<CanvasGroup>().DOFade(1f, 2f));
 								s.AppendInterval(2f);
 								s.Append(this.bossAppearTxtPanel.GetComponent<CanvasGroup>().DOFade(0f, 0.5f));
@@ -282,6 +283,7 @@ public class AdventureManager : MonoBehaviour
 			CharacterScript cs = player.go.GetComponent<CharacterScript>();
 			cs.image.sprite = player.GetSprite;
 			cs.SetHPbarLength(1, 1);
+			DOTween.Kill(cs.image.transform, false);
 			cs.image.transform.DOScaleY(80f, 3f).SetLoops(-1, LoopType.Yoyo);
 			AnimatorOverrideController aoc = new AnimatorOverrideController();
 			aoc.runtimeAnimatorController = this.playerAnimatorCtrl;
@@ -607,7 +609,7 @@ public class AdventureManager : MonoBehaviour
 
 	/// <summary>
 	/// Cancelling the confirmation leaves the adventure running. Retiring ends the pending
-	/// encounter wait and walk, so no new battle starts on the way home.
+	/// encounter wait, boss warning and walk, so no new battle starts on the way home.
 	/// </summary>
 	public void Retire()
 	{
@@ -615,6 +617,8 @@ public class AdventureManager : MonoBehaviour
 		c.OK.onClick.AddListener(delegate
 		{
 			base.StopAllCoroutines();
+			this.bossAppearSeq.Kill();
+			this.bossAppearTxtPanel.SetActive(false);
 			this.currentState = AdventureManager.AdventureStates.WAIT;
 			this.restoreBtn.gameObject.SetActive(false);
 			this.Stop();

@@ -133,17 +133,23 @@ public class JobTests
         Assert.Contains("result: Lose", shown);
         Assert.Contains("(ad stand-in) interstitial shown", shown);
 
-        Play.Press("adventure 1");
-        Assert.True(Play.RunUntil(() => gm.adventureManager.currentState == AdventureManager.AdventureStates.SEARCH, 10));
-        Scenes.Run(1);
-        Play.Press("retire", "ok");
-        // The encounter wait that was running must not bring a battle on the way home.
-        while (gm.adventureManager.started)
+        // The encounter wait, or the boss warning, that was running must not bring a battle on the way home.
+        void RetireWhen(System.Func<bool> pending)
         {
-            Scenes.Frame();
-            Assert.Equal(AdventureManager.AdventureStates.WAIT, gm.adventureManager.currentState);
+            Play.Press("adventure 1");
+            Assert.True(Play.RunUntil(() => { Play.Fighter.CurrentHP = Play.Fighter.TotalHP; return pending(); }, 600));
+            Scenes.Run(1);
+            Play.Press("retire", "ok");
+            while (gm.adventureManager.started)
+            {
+                Scenes.Frame();
+                Assert.Equal(AdventureManager.AdventureStates.WAIT, gm.adventureManager.currentState);
+            }
+            Assert.All(gm.adventureManager.enemiesGO, e => Assert.False(e.activeSelf));
+            Assert.False(gm.adventureManager.bossAppearTxtPanel.activeSelf);
         }
-        Assert.All(gm.adventureManager.enemiesGO, e => Assert.False(e.activeSelf));
+        RetireWhen(() => gm.adventureManager.currentState == AdventureManager.AdventureStates.SEARCH);
+        RetireWhen(() => gm.adventureManager.bossAppearTxtPanel.activeSelf);
     }
 
     [Fact]

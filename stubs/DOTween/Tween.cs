@@ -329,4 +329,18 @@ namespace DG.Tweening
             return t;
         }
     }
+
+    public static class TweenExtensions
+    {
+        /// <summary>
+        /// Stops the tween where it is; a null tween (one never made) is left alone.
+        /// </summary>
+        public static void Kill(this Tween t)
+        {
+            if (t != null)
+            {
+                t.killed = true;
+            }
+        }
+    }
 }

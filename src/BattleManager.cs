@@ -216,8 +216,7 @@ public class BattleManager : MonoBehaviour {
 	        for (int i = 0; i < hitcount; i++) {
 
 	            var dodgeNotice = "";
-	            // A dodge only skips the animation and shows a 0 popup. Damage below is still
-	            // calculated and applied.
+	            // A dodge skips the animation, shows a 0 popup and lets no damage through.
 	            var dodgeOccured = (UnityEngine.Random.value < target.DodgeProb);
 	            if (dodgeOccured) {
 	                dodgeNotice = "\t\t【回避！】";
@@ -243,8 +242,7 @@ public class BattleManager : MonoBehaviour {
 	                }
 	            }
 
-	            double damage = BattleCalculation.AttackDamage(actor, target, skill);
-	            totalDamage += damage;
+	            double damage = dodgeOccured ? 0 : BattleCalculation.AttackDamage(actor, target, skill);
 
 	            // Lets the hit effect, which is queued after 0.3 s, play before the numbers
 	            // change.
@@ -279,6 +277,7 @@ public class BattleManager : MonoBehaviour {
 	            }
 
 	            target.DecreaseHp ((int)damage);
+	            totalDamage += (int)damage;
 
 	            DamagePopup (target, (int)damage, critical);
 	            // These labels depend only on the final damage, so 20 or more is labelled as a
@@ -316,16 +315,16 @@ public class BattleManager : MonoBehaviour {
 	    //Drain
 	    var condition = skill != null && skill.drain > 0;
 	    if(condition) {
-	        // Drain uses the total before criticals, shields and reductions, because totalDamage
-	        // is added before those steps.
+	        // Drain uses the damage dealt, after criticals, shields and reductions.
 	        actor.IncreaseHp ((int)((double)totalDamage * skill.drain));
 	    }
 
 	    //ギフト＝追加攻撃
 	    if (skill != null && skill.gift is GiftAttack) {
 	        // The follow-up attack runs on the same targets, which may include ones that just
-	        // died. Its nested DoAct also ends the actor's turn, so the turn ends twice.
+	        // died. Its nested DoAct ends the actor's turn, so this one stops here.
 	        yield return StartCoroutine (DoAct (actor, targets, (skill.gift as GiftAttack).skill));
+	        yield break;
 	    } 
 	    if(skill != null && skill.gift is GiftEffect) {
 	        (skill.gift as GiftEffect).effect.Execute (actor, targets);

@@ -108,11 +108,10 @@ public class Player : Character
 
     public void SetPlayerAttributeByLevel()
     {
-        // Integer division runs before the multiply, so LastHP below 100 adds nothing and any
-        // remainder is dropped: FirstHP 50, LastHP 250, Level 10 gives 50 + 2*10 = 70, not 75.
-        HP = FirstHP + LastHP / 100 * Level;
-        ATK = FirstATK + LastATK / 100 * Level;
-        DEF = FirstDEF + LastDEF / 100 * Level;
+        // The growth is per 100 levels: FirstHP 50, LastHP 250, Level 10 gives 50 + 250*10/100 = 75.
+        HP = FirstHP + LastHP * Level / 100;
+        ATK = FirstATK + LastATK * Level / 100;
+        DEF = FirstDEF + LastDEF * Level / 100;
     }
 
     public bool AddExp(int exp)
@@ -133,13 +132,13 @@ public class Player : Character
         {
             Level = newLevel;
             SetPlayerAttributeByLevel();
-            // Trophies fire only when the new level lands exactly on 99 or 50; a gain that jumps
-            // past 50 in one call never reaches the level-50 trophy.
+            // The level-50 trophy is given on any level from 50 up, so a gain that jumps past 50
+            // still earns it; the trophy manager gives each one only once.
             if (Level == MAXLEVEL)
             {
                 GameManager.instance.trophyManager.AddPlayerLevel99(ID, Name);
             }
-            else if (Level == 50)
+            if (Level >= 50)
             {
                 GameManager.instance.trophyManager.AddPlayerLevel50(ID, Name);
             }

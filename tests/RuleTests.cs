@@ -44,13 +44,20 @@ public class RuleTests
     }
 
     [Fact]
-    public void LevelIsTheHighestThresholdReached()
+    public void LevelIsTheHighestThresholdReachedAndStatsGrowWithIt()
     {
         GameManager gm = Play.NewGame();
         Assert.Equal(1, gm.characterDatabase.GetLevel(9));
         Assert.Equal(2, gm.characterDatabase.GetLevel(10));
         Assert.Equal(99, gm.characterDatabase.GetLevel(1000000));
         Assert.Equal(-1, gm.characterDatabase.GetLevel(-1));
+
+        // Growth is per 100 levels, whatever its size.
+        Player fighter = Play.Fighter;
+        fighter.LastATK = 250;
+        fighter.Level = 10;
+        fighter.SetPlayerAttributeByLevel();
+        Assert.Equal(fighter.FirstATK + 25, fighter.ATK);
     }
 
     [Fact]
@@ -105,7 +112,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void ShieldAndGuardUpTakePartOfAHitOnlyWhenTheyHoldTheShieldShowsAndAnEnemysBuffsCount()
+    public void DodgeShieldAndGuardUpTakeAllOrPartOfAHitOnlyWhenTheyHoldTheShieldShowsAndAnEnemysBuffsCount()
     {
         GameManager gm = Play.NewGame();
         Enemy slime = gm.characterDatabase.GenerateEnemyById(1);
@@ -134,6 +141,13 @@ public class RuleTests
         Assert.True(Play.RunUntil(shown, 60));
         Scenes.Run(3);
         Assert.False(shown());
+
+        // A dodged hit lets no damage through.
+        fighter.statusEffects.Clear();
+        fighter.passiveSkills[0].Evade = 1;
+        string[] dodged = Play.Shown(() => Scenes.Run(60)).Split('\n').Where(l => l.Contains("回避")).ToArray();
+        Assert.NotEmpty(dodged);
+        Assert.All(dodged, l => Assert.Contains("に0ダメージ", l));
     }
 
     [Fact]

@@ -450,7 +450,7 @@ public class Equip : Item
     public int DestroyStone()
     {
         var blueprint = GameManager.instance.blueprintManager.blueprints.FirstOrDefault(bp => bp.makeProduct.ID == ID);
-        if (blueprint == null) { Debug.Log("Not found"); }
+        if (blueprint == null) { Debug.Log("Not found"); return 0; }
         // The result is Difficulty + rarity, since rarity casts to 1..5. For example, Difficulty 4
         // with Great (4) gives 8. The blueprint is matched by the product ID.
         return (blueprint.Difficulty * 2 + (int)rarity * 2)/2;

@@ -160,9 +160,8 @@ public class InventorySelector : MonoBehaviour
         }
       }
 
-      // The first toggle waits a frame, then the counter is reset to 0 each time, so it stays at
-      // most 1 and this branch yields after every toggle; only one toggle is built per frame.
-      if (counter <= 3)
+      // A frame is waited after the first four toggles, then after every three.
+      if (counter >= 3)
       {
         counter = 0;
         yield return null;

@@ -14,7 +14,7 @@ public static class ProbabilityCalculator
 	public static double GetRandomValue()
 	{
 		byte[] array = new byte[4];
-		var random = new RNGCryptoServiceProvider();
+		using var random = new RNGCryptoServiceProvider();
 		random.GetBytes(array);
 		int seed = BitConverter.ToInt32(array, 0);
 		UnityEngine.Random.seed = seed;

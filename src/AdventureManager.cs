@@ -47,7 +47,7 @@ public class AdventureManager : MonoBehaviour
 	private int counter;
 	public List<GameObject> walkers;
 	private bool changeBG;
-	private double encountSalt = 0.1;
+	private double encountRate = 0.1;
 	
 	private void Start()
 	{
@@ -63,7 +63,7 @@ public class AdventureManager : MonoBehaviour
 		});
 		this.restoreBtn.gameObject.SetActive(false);
 		this.placeNamePanel.SetActive(false);
-		this.RandomBG2();
+		this.RandomBG();
 		this.RandomWalk();
 	}
 
@@ -135,7 +135,7 @@ public class AdventureManager : MonoBehaviour
 			}
 			// When the walk reaches the place length the boss fight is forced; the timer resets so
 			// this fires once.
-			if (this.timer >= (float)this.place.Length)
+			if (this.timer >= this.place.Length)
 			{
 				this.timer = 0f;
 				this.bossEncount = true;
@@ -152,7 +152,7 @@ public class AdventureManager : MonoBehaviour
 		else if (this.changeBG)
 		{
 			this.changeBG = false;
-			this.RandomBG2();
+			this.RandomBG();
 		}
 		// The distance panel is hidden whenever the timer is zero, both at home and right after
 		// the boss triggers.
@@ -166,7 +166,7 @@ public class AdventureManager : MonoBehaviour
 		}
 	}
 
-	private void RandomBG2()
+	private void RandomBG()
 	{
 		List<string> imagePath = new List<string>
 		{
@@ -215,12 +215,12 @@ public class AdventureManager : MonoBehaviour
 		{
 			item.CurrentHP = item.TotalHP;
 			item.go.GetComponent<CharacterScript>().SetHPbarLength(item.CurrentHP, item.TotalHP);
-			GameObject temp = UnityEngine.Object.Instantiate<GameObject>(this.restoreParticlePrefab);
-			temp.transform.SetParent(item.go.transform, false);
+			GameObject particle = UnityEngine.Object.Instantiate<GameObject>(this.restoreParticlePrefab);
+			particle.transform.SetParent(item.go.transform, false);
 			// The heal particle is removed after 2 seconds.
 			base.StartCoroutine(Enhancer.DelayMethod(this, 2f, delegate
 			{
-				UnityEngine.Object.Destroy(temp);
+				UnityEngine.Object.Destroy(particle);
 			}));
 		}
 		if (this.restoreNum <= 0)
@@ -246,15 +246,15 @@ public class AdventureManager : MonoBehaviour
 			difficultyType = " <color=red>ヘル</color>";
 		}
 		this.placeName.text = p.Name + difficultyType;
-		ShortcutExtensions46.DOFade(this.popupPlaceName, 1f, 3f);
-		ShortcutExtensions46.DOFillAmount(this.placeChangeFader, 1f, 1f);
+		this.popupPlaceName.DOFade(1f, 3f);
+		this.placeChangeFader.DOFillAmount(1f, 1f);
 		yield return new WaitForSeconds(3f);
 		this.InitPlayers();
-		ShortcutExtensions46.DOFillAmount(this.placeChangeFader, 0f, 1f);
+		this.placeChangeFader.DOFillAmount(0f, 1f);
 		this.Move();
 		this.ChangeBG("BG/" + p.Image);
 		yield return new WaitForSeconds(1f);
-		ShortcutExtensions46.DOFade(this.popupPlaceName, 0f, 2f);
+		this.popupPlaceName.DOFade(0f, 2f);
 		this.placeNamePanel.GetComponentInChildren<Text>().text = this.place.Name + difficultyType;
 		this.placeNamePanel.gameObject.SetActive(true);
 		this.restoreBtn.gameObject.SetActive(true);
@@ -314,10 +314,10 @@ public class AdventureManager : MonoBehaviour
 				list.Add(GameManager.instance.characterDatabase.GenerateEnemyById(this.place.GetEnemyIDsByDifficulty(difficulty).Random<int>()));
 			}
 		}
-		int num = 0;
+		int index = 0;
 		foreach (Enemy enemy in list)
 		{
-			enemy.go = this.enemiesGO[num];
+			enemy.go = this.enemiesGO[index];
 			enemy.go.SetActive(true);
 			enemy.CurrentHP = enemy.TotalHP;
 			CharacterScript cs = enemy.go.GetComponent<CharacterScript>();
@@ -325,8 +325,8 @@ public class AdventureManager : MonoBehaviour
 			// loops do not pile up.
 			DOTween.Kill(cs.image.transform, false);
 			cs.image.sprite = enemy.GetSprite;
-			cs.image.transform.localScale = new Vector3((float)enemy.ScaleX, (float)enemy.ScaleY);
-			cs.hpbar.transform.parent.gameObject.transform.localScale = new Vector3((float)enemy.HPbarScaleX, 1f);
+			cs.image.transform.localScale = new Vector3(enemy.ScaleX, enemy.ScaleY);
+			cs.hpbar.transform.parent.gameObject.transform.localScale = new Vector3(enemy.HPbarScaleX, 1f);
 			cs.SetHPbarLength(1, 1);
 			cs.image.transform.DOShakeScale(3f, 10f, 0, 90f).SetLoops(-1, LoopType.Yoyo);
 			cs.enemyNameCG.alpha = 1f;
@@ -338,7 +338,7 @@ public class AdventureManager : MonoBehaviour
 			seq.Append(cs.image.DOFade(1f, 2f));
 			seq.AppendInterval(0.5f);
 			seq.Append(cs.enemyNameCG.DOFade(0f, 1f));
-			num++;
+			index++;
 		}
 		return list;
 	}
@@ -348,7 +348,7 @@ public class AdventureManager : MonoBehaviour
 		this.currentState = AdventureManager.AdventureStates.SEARCH;
 		this.isMove = true;
 		this.MovePlayers(true);
-		this.MoveBG(-0.1f);
+		this.MoveBG(BG_SPEED);
 	}
 
 	public void Stop()
@@ -385,21 +385,21 @@ public class AdventureManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator WaitEncount()
 	{
-		yield return new WaitForSeconds((float)UnityEngine.Random.Range(2, 3));
+		yield return new WaitForSeconds(UnityEngine.Random.Range(2, 3));
 		// If the boss was triggered during the wait, the state set by Update is kept.
 		if (!this.bossEncount)
 		{
 			// Encounter chance starts at 0.1 and rises 0.1 per miss, e.g. 0.1, 0.2, 0.3, and drops
 			// back to 0.1 after a fight.
-			if (ProbabilityCalculator.Judge(encountSalt))
+			if (ProbabilityCalculator.Judge(encountRate))
 			{
 				this.currentState = AdventureManager.AdventureStates.ENCOUNTED;
-				encountSalt = 0.1;
+				encountRate = 0.1;
 			}
 			else
 			{
 				this.currentState = AdventureManager.AdventureStates.SEARCH;
-				encountSalt += 0.1;
+				encountRate += 0.1;
 			}
 		}
 		yield break;
@@ -430,7 +430,7 @@ public class AdventureManager : MonoBehaviour
 		this.battleAcquire.GetComponentInChildren<ItemSelectToggle>().Initialize(ingredient);
 		this.battleAcquire.SetActive(true);
 		Sequence seq = DOTween.Sequence();
-		seq.Append(ShortcutExtensions.DOScale(this.battleAcquire.transform, new Vector3(1f, 1f, 1f), 2f));
+		seq.Append(this.battleAcquire.transform.DOScale(new Vector3(1f, 1f, 1f), 2f));
 		seq.Join(this.battleAcquire.transform.DOLocalJump(new Vector3(-80f, -40f, 0f), 0.01f, 2, 2f, false));
 		seq.AppendInterval(2f);
 		seq.AppendCallback(delegate
@@ -499,12 +499,10 @@ public class AdventureManager : MonoBehaviour
 		foreach (Player player in GameManager.instance.playerManager.Party())
 		{
 			Sequence s = DOTween.Sequence();
-			// Captures the loop item so each callback hides its own player.
-			Player tmp = player;
 			s.Append(player.go.GetComponent<CharacterScript>().image.DOFade(0f, 1f));
 			s.AppendCallback(delegate
 			{
-				tmp.go.SetActive(false);
+				player.go.SetActive(false);
 			});
 		}
 		this.ShowPlaceEndWord("Clear!");
@@ -593,16 +591,16 @@ public class AdventureManager : MonoBehaviour
 	private IEnumerator ReturnHomeFade(float delay = 2f)
 	{
 		yield return new WaitForSeconds(delay);
-		ShortcutExtensions46.DOFillAmount(this.placeChangeFader, 1f, 2f);
+		this.placeChangeFader.DOFillAmount(1f, 2f);
 		yield return new WaitForSeconds(2f);
 		this.bgQuad.GetComponent<Renderer>().material.mainTexture = this.defaultTexture;
 		yield return new WaitForSeconds(1f);
-		ShortcutExtensions46.DOFillAmount(this.placeChangeFader, 0f, 1f);
+		this.placeChangeFader.DOFillAmount(0f, 1f);
 		base.StartCoroutine(Enhancer.DelayMethod(this, 1f, delegate
 		{
 			this.started = false;
 		}));
-		this.RandomBG2();
+		this.RandomBG();
 		this.WalkPlayers();
 		yield break;
 	}

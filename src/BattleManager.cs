@@ -190,8 +190,7 @@ public class BattleManager : MonoBehaviour {
 		}
 		// Integer division, so the skill is ready once morale reaches ActiveTurn. Example: morale
 		// 3 with ActiveTurn 3 gives 1, which is ready. An ActiveTurn of 0 would throw.
-		var k = c.morale / c.activeSkill.ActiveTurn >= 1;
-		if (k) {
+		if (c.morale / c.activeSkill.ActiveTurn >= 1) {
 			// Players get a button and must press it to arm the skill. Enemies, and players who
 			// are already armed, have enableSkill set directly.
 			if (c.IsPlayer && !c.enableSkill) {
@@ -313,10 +312,9 @@ public class BattleManager : MonoBehaviour {
 	    }
 
 	    //Drain
-	    var condition = skill != null && skill.drain > 0;
-	    if(condition) {
+	    if (skill != null && skill.drain > 0) {
 	        // Drain uses the damage dealt, after criticals, shields and reductions.
-	        actor.IncreaseHp ((int)((double)totalDamage * skill.drain));
+	        actor.IncreaseHp ((int)(totalDamage * skill.drain));
 	    }
 
 	    //ギフト＝追加攻撃
@@ -534,13 +532,13 @@ public class BattleManager : MonoBehaviour {
 		int exp = enemies.Sum (e => e.EXP);
 		// Each living player gets an even share of the modified total; the remainder of the integer
 		// division is lost.
-		int exp2 = (int)(exp * GameManager.instance.playerManager.PartyExpModifier);
-		log.Push("経験値を計" + exp2 + "(+" + (exp2-exp).ToString() + ")獲得");
+		int modifiedExp = (int)(exp * GameManager.instance.playerManager.PartyExpModifier);
+		log.Push("経験値を計" + modifiedExp + "(+" + (modifiedExp-exp).ToString() + ")獲得");
 		bool isLevelUp = false;
 		foreach(Player p in alivePlayer) {
 			// Count() re-evaluates the query each time it runs; no one's IsAlive changes inside
 			// the loop.
-			var levelUp = p.AddExp (exp2/alivePlayer.Count());
+			var levelUp = p.AddExp (modifiedExp/alivePlayer.Count());
 			if (levelUp) {
 				isLevelUp = true;
 				log.Push(p.NameWithColor + "はレベルアップ");
@@ -566,11 +564,10 @@ public class BattleManager : MonoBehaviour {
 
 	void Lose() {
 		foreach (Enemy e in enemies) {
-			Enemy tmp = e;
 			Sequence s = DOTween.Sequence ();
-			s.Append (tmp.go.GetComponent<CharacterScript>().image.DOFade (0f, 0.5f));
+			s.Append (e.go.GetComponent<CharacterScript>().image.DOFade (0f, 0.5f));
 			s.AppendCallback (delegate {
-				tmp.go.SetActive (false);
+				e.go.SetActive (false);
 			});
 		}
 		GameManager.instance.adventureManager.LoseBattle ();
@@ -586,10 +583,9 @@ public class BattleManager : MonoBehaviour {
 		foreach (Player p in GameManager.instance.playerManager.Party()) {
 			DOTween.Kill (p.go.transform);
 			Sequence s = DOTween.Sequence ();
-			Player tmp = p;
-			s.Append (tmp.go.GetComponent<CharacterScript>().image.DOFade (0f, 0.3f));
+			s.Append (p.go.GetComponent<CharacterScript>().image.DOFade (0f, 0.3f));
 			s.AppendCallback (delegate {
-				tmp.go.SetActive(false);
+				p.go.SetActive(false);
 			});
 		}
 		// enemies stays null until Init has been called.
@@ -597,10 +593,9 @@ public class BattleManager : MonoBehaviour {
 			foreach (Enemy e in enemies) {
 			DOTween.Kill (e.go.transform);
 				Sequence s = DOTween.Sequence ();
-				Enemy tmp = e;
-				s.Append (tmp.go.GetComponent<CharacterScript>().image.DOFade (0f, 0.3f));
+				s.Append (e.go.GetComponent<CharacterScript>().image.DOFade (0f, 0.3f));
 				s.AppendCallback (delegate {
-					tmp.go.SetActive(false);
+					e.go.SetActive(false);
 				});
 			}
 		}

@@ -61,8 +61,8 @@ public class Blueprint {
 
         EXP++;
         GameManager.instance.AddSmithExp();
-        // Fires once, on the step that reaches 10, which matches MAXEXP.
-        if (EXP == 10) {
+        // Fires once, on the step that reaches MAXEXP.
+        if (EXP == MAXEXP) {
             GameManager.instance.trophyManager.AddMakeMaster(ID, makeProduct.Name);
         }
 

@@ -125,7 +125,7 @@ public class Equip : Item
         {
             addVal = 1;
         }
-        return (int)val + (int)(addVal * Enhance);
+        return val + (int)(addVal * Enhance);
     }
     public int EnhancedHP
     {
@@ -430,8 +430,7 @@ public class Equip : Item
     {
         if (Enhance >= 10)
         {
-            var gameManager = GameManager.instance;
-            gameManager.NortificationCommon("強化値が最大です");
+            GameManager.instance.NortificationCommon("強化値が最大です");
             return false;
         }
 
@@ -442,8 +441,7 @@ public class Equip : Item
         }
         else
         {
-            var gameManager = GameManager.instance;
-            gameManager.NortificationCommon("強化石が足りません");
+            GameManager.instance.NortificationCommon("強化石が足りません");
             return false;
         }
     }

@@ -566,14 +566,14 @@ public class GameManager : MonoBehaviour
         levelupPopup.GetComponent<CanvasGroup>().DOFade(1, 0.5f);
 
         levelupPopupTxt.text = string.Empty;
-        bool one = true;
+        bool first = true;
         foreach (Blueprint bp in bps)
         {
           // The heading is written once, before the first blueprint name, so an empty list leaves
           // the text empty.
-          if (one)
+          if (first)
           {
-            one = false;
+            first = false;
             levelupPopupTxt.text = "製作可能:";
           }
           levelupPopupTxt.text += "\n" + bp.makeProduct.Name;

@@ -13,12 +13,12 @@ public static class ProbabilityCalculator
 	/// </summary>
 	public static double GetRandomValue()
 	{
-		byte[] array = new byte[4];
+		byte[] bytes = new byte[4];
 		using var random = new RNGCryptoServiceProvider();
-		random.GetBytes(array);
-		int seed = BitConverter.ToInt32(array, 0);
+		random.GetBytes(bytes);
+		int seed = BitConverter.ToInt32(bytes, 0);
 		UnityEngine.Random.seed = seed;
-		return (double)UnityEngine.Random.value;
+		return UnityEngine.Random.value;
 	}
 
     /// <summary>

@@ -24,7 +24,7 @@ public class EquipSavedata
     public int bdy;  // 体の位置
     public int rty;  //　レアリティ
     public double ur;    // プラス数値の倍率
-    public int enh;  //強走
+    public int enh;  //強化値
 
     public List<int> efs = new List<int>();
     public int fav;
@@ -85,9 +85,9 @@ public class SaveGamedata
 {
     public int smr;
     public int sme;
-    public int st;  //総プレイ時間
-    public int it;  //総攻略時間
-    public int dm;  // ミニマップ表示
+    public int st;  //並び順
+    public int it;  //アイテム種類
+    public int dm;  // ダイヤ
     public int rsp;
 
     public int milv;
@@ -97,7 +97,7 @@ public class SaveGamedata
     public int canrebirth;
     public int reviewed;
 
-    public float bgm;   // bbmの音量
+    public float bgm;   // bgmの音量
     public float se;    // seの音量
 
 	public int enh;		//強化
@@ -142,8 +142,8 @@ public class SaveGamedata
             eq.id = equip.ID;
             eq.nm = equip.Name;
             // A value of -1 is kept as is, so Equip() skips this item after loading.
-            eq.pid = (int)(equip.equippedPlayerId);
-            eq.bdy = (int)(equip.equippedBody);
+            eq.pid = equip.equippedPlayerId;
+            eq.bdy = equip.equippedBody;
             eq.ur = equip.Uprate;
             eq.rty = (int)(equip.rarity);
             eq.enh = equip.Enhance;
@@ -278,9 +278,8 @@ public class SaveGamedata
     public void Equip()
     {
         var equips = GameManager.instance.inventoryManager.GetEquip();
-        foreach(var eq in equips)
+        foreach(var equip in equips)
         {
-            var equip = eq;
             if (equip.equippedPlayerId != -1)
             {
                 var player = GameManager.instance.playerManager.players.FirstOrDefault(p => p.ID == equip.equippedPlayerId);

@@ -170,13 +170,13 @@ public class TimeManager : MonoBehaviour {
 
 			//同じ素材はまとめて表示してる
 			//ing.Num++;しとかないとItemDescriptionのAmountのWHERE句で引っかからない
-			HashSet<Ingredient> ss = new HashSet<Ingredient>();
+			HashSet<Ingredient> grouped = new HashSet<Ingredient>();
 			foreach (Ingredient ing in hitIngredients) {
-				if (!ss.Add(ing)) {
-					ss.First(i => ing.ID == i.ID).Num++;
+				if (!grouped.Add(ing)) {
+					grouped.First(i => ing.ID == i.ID).Num++;
 				}
 			}
-			houchiCollectResult.ShowItems(ss.ToList());
+			houchiCollectResult.ShowItems(grouped.ToList());
 		}
 		GameManager.instance.Save(false);
 	}
@@ -207,8 +207,8 @@ public class TimeManager : MonoBehaviour {
 	}
 
 	public void CompleteMakeFirstQueue(bool useDia = false) {
-		Blueprint com = createItemList.First();
-		CompleteMake(com);
+		Blueprint completed = createItemList.First();
+		CompleteMake(completed);
 		createItemList.RemoveFirst();
 		if (createItemList.Count >= 1) {
 			if (!useDia) {
